@@ -3,6 +3,26 @@ using UnityEngine;
 public partial class Bouncer : MonoBehaviour {
 
 	public float fadeAccel = 5.0f;
+	public Material matTemplate;
+	public AudioClip[] boings;
+	public GameControl gameControl;
+	public int ix;
+	public int iz;
+
+	Material mat;
+	Vector3 fadevec;
+	Color origcolor;
+	Color pulsecolor;
+	Color graycolor;
+	float shimmerRate;
+	float shimmerAmount;
+	float fadedir;
+	float fadespeed;
+	float fadetarget;
+	bool pulsing;
+	float pulsetime;
+	Vector3 bounceForce;
+	Platform platform;
 
 	// Use this for initialization
 	void Start () {

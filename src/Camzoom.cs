@@ -6,6 +6,16 @@ public partial class Camzoom : MonoBehaviour {
 	public float creditsZoom = 5.0f;
 	public float skyMinHeight = -20f;
 	public float skyMaxHeight = 330f;
+	public GameControl gameControl;
+	public Vector3 titlePos;
+	public Vector3 posOffset;
+	public Vector3 heightZoom;
+
+	Vector3 posTarget;
+	Vector3 realTarget;
+	Vector3 pos;
+	Vector3 heightPos;
+	Color skyColor;
 
 	// Use this for initialization
 	void Start () {

@@ -8,6 +8,10 @@ public partial class Cloud : MonoBehaviour {
 	/// </summary>
 	public float drift = 1.0f;
 
+	Vector3 posmod;
+	Vector3 origpos;
+	Vector3 move;
+
 	// Use this for initialization
 	void Start () {
 		posmod = new Vector3(0,0,0);

@@ -3,6 +3,9 @@ using UnityEngine;
 public partial class Credits : MonoBehaviour {
 
 	public float scrollSpeed = 0.1f;
+	public AudioClip music;
+	public bool rolling;
+	public float rolltime;
 
 	// Use this for initialization
 	void Start () {

@@ -2,6 +2,13 @@ using UnityEngine;
 
 public partial class Fader : MonoBehaviour {
 
+	public float fadespeed = 0.5f;
+
+	Material mat;
+	Color color;
+	float fade;
+	float fadetarget;
+
 	// Use this for initialization
 	void Start () {
 		// Uses the shared material, so every renderer sharing it fades together.

@@ -4,6 +4,21 @@ public partial class GameControl : MonoBehaviour {
 
 	public float startGravity = -10;
 	public float gravityPerLevel = -2.5f;
+	public GameObject credits;
+	public GUIText leveltext;
+	public Letter[] titletext;
+	public GameObject playerfab;
+	public Camzoom camzoom;
+	public Platform[] platforms;
+	public AudioClip[] fanfares;
+	public Fader fader;
+	public GameObject potato;
+	public Player player;
+	public bool won;
+
+	Credits cred;
+	Vector3 gravity;
+	bool started;
 
 	// Use this for initialization
 	void Start () {

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class Letter : MonoBehaviour {
 
+	Vector3 startrot;
+	Vector3 startpos;
+	Vector3 rot;
+	Vector3 pos;
+
 	// Use this for initialization
 	void Start () {
 		startrot = transform.rotation.eulerAngles;

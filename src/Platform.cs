@@ -8,6 +8,20 @@ public partial class Platform : MonoBehaviour {
 	public int startPads = 6;
 
 	public float bouncerHeight = 0.5f;
+	public GameObject padFab;
+	public GameControl gameControl;
+	public int level;
+	public string levelName;
+	public Color platformColor;
+	public Color padColorA;
+	public Color padColorB;
+	public AudioClip[] bonkSounds;
+	public List<Bouncer> pads;
+	public bool isColored;
+
+	Color grayColor;
+	Material mat;
+	float age;
 
 	// Use this for initialization
 	void Start () {

@@ -9,6 +9,25 @@ public partial class Player : MonoBehaviour {
 
 	public float lateralDecay = 0.1f;
 
+	public Vector3 startpos;
+	public float deathFallSpeed;
+	public AudioClip[] glisses;
+	public AudioClip deathSound;
+	public GameObject poofFab;
+	public GameControl gameControl;
+	public Camzoom camzoom;
+	public Platform platform;
+	public float extraHeight;
+	public float lastBounceTime;
+
+	Vector3 inputForce;
+	float levelInputForce;
+	float levelMaxForce;
+	Vector3 decayvec;
+	Vector3 latvec;
+	bool falling;
+	float deadtime;
+
 	// Use this for initialization
 	void Start () {
 		inputForce = new Vector3(0,0,0);

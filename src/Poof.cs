@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class Poof : MonoBehaviour {
 
+	float age;
+
 	// Use this for initialization
 	void Start () {
 	

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class Potato : MonoBehaviour {
 
+	Vector3 rot;
+
 	// Use this for initialization
 	void Start () {
 		// Degrees per second around x, y and z.

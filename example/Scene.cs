@@ -124,6 +124,7 @@ public class Scene {
 			+ $" | gravity {Physics.gravity.y:F1} | camera {camera.position} sky {camera.GetComponent<Camera>().backgroundColor.r:F2}"
 			+ (credits.rolling ? $" | credits {credits.rolltime:F1} s" : "")
 			+ (control.potato.activeSelf ? " | potato" : "")
+			+ $" | poofs {Engine.objects.Count(o => o.GetComponent<Poof>() != null)}"
 			+ $" | fade {control.fader.GetComponent<MeshRenderer>().sharedMaterial.color.a:F2}";
 	}
 }

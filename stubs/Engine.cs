@@ -30,7 +30,7 @@ namespace UnityEngine {
 			foreach(var o in doomed){
 				if(!objects.Remove(o))
 					continue;
-				Send(new List<GameObject>{ o }, "OnDestroy");
+				Send(o, "OnDestroy");
 				o.destroyed = true;
 				foreach(var component in o.components)
 					component.destroyed = true;
@@ -38,15 +38,18 @@ namespace UnityEngine {
 			doomed.Clear();
 		}
 
+		static void Send(List<GameObject> live, string message){
+			foreach(var o in live)
+				Send(o, message);
+		}
+
 		// Calls the scripts' message methods by name, private ones too, as the engine does.
-		internal static void Send(List<GameObject> to, string message, params object[] args){
-			foreach(var o in to){
-				foreach(var component in o.components){
-					if(!(component is MonoBehaviour script) || !o.activeSelf && message != "OnDestroy" || message == "Start" && script.startSent)
-						continue;
-					script.startSent = true;
-					script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, args);
-				}
+		internal static void Send(GameObject o, string message, params object[] args){
+			foreach(var component in o.components){
+				if(!(component is MonoBehaviour script) || !o.activeSelf && message != "OnDestroy" || message == "Start" && script.startSent)
+					continue;
+				script.startSent = true;
+				script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, args);
 			}
 		}
 	}
@@ -83,8 +86,8 @@ namespace UnityEngine {
 					touching.Add(box);
 					if(!body.touching.Contains(box)){
 						var point = new ContactPoint[]{ new ContactPoint{ point = near } };
-						Engine.Send(new List<GameObject>{ o }, "OnCollisionEnter", new Collision{ gameObject = box, contacts = point });
-						Engine.Send(new List<GameObject>{ box }, "OnCollisionEnter", new Collision{ gameObject = o, contacts = point });
+						Engine.Send(o, "OnCollisionEnter", new Collision{ gameObject = box, contacts = point });
+						Engine.Send(box, "OnCollisionEnter", new Collision{ gameObject = o, contacts = point });
 					}
 				}
 				body.touching = touching;

@@ -71,8 +71,7 @@ namespace UnityEngine {
 				foreach(var box in live){
 					if(box.GetComponent<BoxCollider>() == null || !box.activeSelf)
 						continue;
-					var lo = box.transform.position - box.transform.localScale * 0.5f;
-					var hi = box.transform.position + box.transform.localScale * 0.5f;
+					Bounds(box, out var lo, out var hi);
 					var near = new Vector3(Mathf.Clamp(ball.position.x, lo.x, hi.x), Mathf.Clamp(ball.position.y, lo.y, hi.y), Mathf.Clamp(ball.position.z, lo.z, hi.z));
 					float gap = (ball.position - near).magnitude;
 					if(gap >= radius)
@@ -94,6 +93,12 @@ namespace UnityEngine {
 			}
 		}
 
+		// A box is a unit cube scaled by its transform.
+		static void Bounds(GameObject box, out Vector3 lo, out Vector3 hi){
+			lo = box.transform.position - box.transform.localScale * 0.5f;
+			hi = box.transform.position + box.transform.localScale * 0.5f;
+		}
+
 		// The nearest box that the ray meets, leaving out boxes that hold its origin.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit){
 			hit = new RaycastHit();
@@ -101,10 +106,10 @@ namespace UnityEngine {
 			foreach(var o in Engine.objects){
 				if(o.GetComponent<BoxCollider>() == null || !o.activeSelf)
 					continue;
+				Bounds(o, out var low, out var high);
 				float enter = 0, exit = float.MaxValue;
 				for(int axis = 0; axis < 3; axis++){
-					float lo = o.transform.position[axis] - o.transform.localScale[axis] / 2 - origin[axis];
-					float hi = o.transform.position[axis] + o.transform.localScale[axis] / 2 - origin[axis];
+					float lo = low[axis] - origin[axis], hi = high[axis] - origin[axis];
 					if(direction[axis] == 0){
 						if(lo > 0 || hi < 0)
 							exit = -1;

@@ -116,5 +116,7 @@ public partial class Bouncer : MonoBehaviour {
 		// Frees the pad's grid cell so the platform can spawn a replacement.
 		if(platform != null)
 			platform.PadDied(this);
+		// The pad's own material copy goes with it.
+		Object.Destroy(mat);
 	}
 }

@@ -94,8 +94,8 @@ public partial class Player : MonoBehaviour {
 			extraHeight = Mathf.Clamp(extraHeight, -3, 40);
 		}
 
-		// Crossing winlevel ends the run; WinGame destroys this object.
-		if(transform.position.y > winlevel){
+		// Crossing winlevel ends the run once; WinGame destroys this object.
+		if(transform.position.y > winlevel && !gameControl.won){
 			gameControl.WinGame();
 		}
 

@@ -8,9 +8,12 @@ namespace UnityEngine {
 		public string name;
 		internal bool destroyed;
 
-		// Takes effect at the end of the frame.
+		// A GameObject goes at the end of the frame, anything else at once.
 		public static void Destroy(Object obj){
-			Engine.doomed.Add((GameObject)obj);
+			if(obj is GameObject gameObject)
+				Engine.doomed.Add(gameObject);
+			else if(!(obj is null))
+				obj.destroyed = true;
 		}
 
 		// Copies a GameObject with its components and their field values.

@@ -22,7 +22,7 @@ public partial class Player : MonoBehaviour {
 
 	Vector3 inputForce;
 	float levelInputForce;
-	float levelMaxForce;
+	float levelMaxSpeed;
 	Vector3 decayvec;
 	Vector3 latvec;
 	bool falling;
@@ -43,22 +43,22 @@ public partial class Player : MonoBehaviour {
 
 		// Each key pushes diagonally in world space, matching the angled camera, and only below
 		// the level speed cap.
-		if(Input.GetKey(KeyCode.S) && GetComponent<Rigidbody>().velocity.z > -(maxSpeed + levelMaxForce)){
+		if(Input.GetKey(KeyCode.S) && GetComponent<Rigidbody>().velocity.z > -(maxSpeed + levelMaxSpeed)){
 			// -z
 			inputForce.z += -1;
 			inputForce.x += 1;
 		}
-		if(Input.GetKey(KeyCode.W) && GetComponent<Rigidbody>().velocity.z < (maxSpeed + levelMaxForce)){
+		if(Input.GetKey(KeyCode.W) && GetComponent<Rigidbody>().velocity.z < (maxSpeed + levelMaxSpeed)){
 			// +z
 			inputForce.z += 1;
 			inputForce.x += -1;
 		}
-		if(Input.GetKey(KeyCode.A) && GetComponent<Rigidbody>().velocity.x > -(maxSpeed + levelMaxForce)){
+		if(Input.GetKey(KeyCode.A) && GetComponent<Rigidbody>().velocity.x > -(maxSpeed + levelMaxSpeed)){
 			// -x
 			inputForce.x += -1;
 			inputForce.z += -1;
 		}
-		if(Input.GetKey(KeyCode.D) && GetComponent<Rigidbody>().velocity.x < (maxSpeed + levelMaxForce)){
+		if(Input.GetKey(KeyCode.D) && GetComponent<Rigidbody>().velocity.x < (maxSpeed + levelMaxSpeed)){
 			// +x
 			inputForce.x += 1;
 			inputForce.z += 1;
@@ -81,7 +81,7 @@ public partial class Player : MonoBehaviour {
 				platform = newplat;
 				camzoom.ZoomToPos(platform.transform.position);
 				levelInputForce = platform.level * 35;
-				levelMaxForce = platform.level * 0.6f;
+				levelMaxSpeed = platform.level * 0.6f;
 			}
 		}else{
 			falling = true;

@@ -64,9 +64,8 @@ public partial class Platform : MonoBehaviour {
 			}
 		}
 		// Cells sit 4 units apart, spanning -6 to 6 around the platform centre.
-		float randx = -6 + chosenX * 4;
 		// Pads spawn 13 units above the platform and rise to bouncerHeight.
-		Vector3 randpos = new Vector3(randx + transform.position.x, 13 + transform.position.y, -6 + chosenZ*4 + transform.position.z);
+		Vector3 randpos = new Vector3(-6 + chosenX*4 + transform.position.x, 13 + transform.position.y, -6 + chosenZ*4 + transform.position.z);
 		GameObject pad_instance = Instantiate(padFab, randpos, Quaternion.identity) as GameObject;
 		pad_instance.transform.parent = transform;
 		Bouncer addedPad = pad_instance.GetComponent<Bouncer>();

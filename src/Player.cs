@@ -67,7 +67,7 @@ public partial class Player : MonoBehaviour {
 		// Force grows with level to counter the stronger gravity: level 2 adds 70.
 		GetComponent<Rigidbody>().AddForce(inputForce * (inputForceScale + levelInputForce) * Time.deltaTime);
 
-		RaycastHit below = new RaycastHit();
+		RaycastHit below;
 		// Nothing below means falling; landing on a new platform colours it and retargets the
 		// camera.
 		if(Physics.Raycast(transform.position, Vector3.down, out below)){
